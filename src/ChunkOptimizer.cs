@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class ChunkOptimizer : MonoBehaviour
+{
+    public GameObject chunkHolder;
+
+    /// <summary>
+    /// This object's renderer drives both callbacks; chunkHolder follows its visibility.
+    /// </summary>
+    void OnBecameInvisible()
+    {
+        chunkHolder.gameObject.SetActive(false);
+    }
+
+    void OnBecameVisible()
+    {
+        chunkHolder.gameObject.SetActive(true);
+    }
+}

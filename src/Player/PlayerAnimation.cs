@@ -1,0 +1,27 @@
+using UnityEngine;
+
+namespace Player
+{
+    /// <summary>
+    /// Drives the walking flag from the body's actual velocity rather than from input.
+    /// </summary>
+    public class PlayerAnimation : MonoBehaviour
+    {
+        private readonly string _isWalking = "IsWalking";
+        
+        private Animator _aniamtor;
+        private Rigidbody2D _rb;
+
+        private void Awake()
+        {
+            _aniamtor = GetComponent<Animator>();
+            _rb = GetComponent<Rigidbody2D>();
+        }
+
+        private void Update()
+        {
+            // Any nonzero velocity counts as walking, including a push from a collision.
+            _aniamtor.SetBool(_isWalking, _rb.velocity.sqrMagnitude != 0);
+        }
+    }
+}
