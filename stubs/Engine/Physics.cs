@@ -1,0 +1,150 @@
+// Part of the Unity stand-in (stubs/Engine): 2D physics with circles only, written from what src/
+// calls. Not Unity's code.
+using System.Collections.Generic;
+using System.Linq;
+using StandIn;
+
+namespace UnityEngine
+{
+    public abstract class Collider2D : Behaviour
+    {
+        [SerializeField] private bool _isTrigger;
+
+        public bool isTrigger
+        {
+            get => _isTrigger;
+            set => _isTrigger = value;
+        }
+
+        internal abstract float Radius { get; }
+
+        internal bool InWorld => enabled && Alive && go.activeInHierarchy;
+
+        internal bool Contains(Vector2 point) => ((Vector2)transform.position - point).sqrMagnitude <= Radius * Radius;
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        [SerializeField] private float _radius = 0.5f;
+
+        public float radius
+        {
+            get => _radius;
+            set => _radius = value;
+        }
+
+        internal override float Radius => _radius;
+    }
+
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity { get; set; }
+    }
+
+    public static class Physics2D
+    {
+        private static HashSet<(Collider2D, Collider2D)> _touching = new HashSet<(Collider2D, Collider2D)>();
+
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) =>
+            Host.colliders.Where(c => c.InWorld && Overlap(c.transform.position, c.Radius, point, radius)).ToArray();
+
+        private static bool Overlap(Vector2 a, float radiusA, Vector2 b, float radiusB)
+        {
+            float reach = radiusA + radiusB;
+            return (a - b).sqrMagnitude < reach * reach;
+        }
+
+        /// <summary>
+        /// One fixed step: bodies move axis by axis, stopped where a solid collider would start to
+        /// overlap another object's; then trigger enters and exits for colliders under a body.
+        /// </summary>
+        internal static void Simulate()
+        {
+            List<Rigidbody2D> bodies = Host.bodies.Where(b => b.Alive && b.gameObject.activeInHierarchy).ToList();
+            foreach (Rigidbody2D body in bodies)
+            {
+                Vector2 move = body.velocity * (Host.Step * Time.timeScale);
+                List<Collider2D> own = Own(body.transform, new List<Collider2D>());
+                foreach (Vector2 axis in new[] { new Vector2(move.x, 0f), new Vector2(0f, move.y) })
+                {
+                    if (axis != Vector2.zero && !Blocked(own, axis))
+                    {
+                        body.transform.position += (Vector3)axis;
+                    }
+                }
+            }
+
+            HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+            foreach (Rigidbody2D body in bodies)
+            {
+                foreach (Collider2D a in Own(body.transform, new List<Collider2D>()))
+                {
+                    if (!a.InWorld)
+                    {
+                        continue;
+                    }
+
+                    foreach (Collider2D b in Host.colliders)
+                    {
+                        if (b.go != a.go && (a.isTrigger || b.isTrigger) && b.InWorld &&
+                            Overlap(a.transform.position, a.Radius, b.transform.position, b.Radius))
+                        {
+                            touching.Add(a.order < b.order ? (a, b) : (b, a));
+                        }
+                    }
+                }
+            }
+
+            foreach ((Collider2D a, Collider2D b) in touching.Where(pair => !_touching.Contains(pair)).ToList())
+            {
+                Host.SendToObject(a.gameObject, "OnTriggerEnter2D", b);
+                Host.SendToObject(b.gameObject, "OnTriggerEnter2D", a);
+            }
+
+            foreach ((Collider2D a, Collider2D b) in _touching.Where(pair => !touching.Contains(pair)).ToList())
+            {
+                if (a.Alive && b.Alive)
+                {
+                    Host.SendToObject(a.gameObject, "OnTriggerExit2D", b);
+                    Host.SendToObject(b.gameObject, "OnTriggerExit2D", a);
+                }
+            }
+
+            _touching = touching;
+        }
+
+        private static List<Collider2D> Own(Transform t, List<Collider2D> found)
+        {
+            found.AddRange(t.gameObject.components.OfType<Collider2D>());
+            foreach (Transform child in t.children)
+            {
+                Own(child, found);
+            }
+
+            return found;
+        }
+
+        private static bool Blocked(List<Collider2D> own, Vector2 move)
+        {
+            foreach (Collider2D a in own)
+            {
+                if (a.isTrigger || !a.InWorld)
+                {
+                    continue;
+                }
+
+                Vector2 from = a.transform.position, to = from + move;
+                foreach (Collider2D b in Host.colliders)
+                {
+                    if (!b.isTrigger && b.InWorld && !own.Contains(b) && !Overlap(from, a.Radius, b.transform.position, b.Radius) &&
+                        Overlap(to, a.Radius, b.transform.position, b.Radius))
+                    {
+                        return true;
+                    }
+                }
+            }
+
+            return false;
+        }
+    }
+}
