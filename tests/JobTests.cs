@@ -278,6 +278,7 @@ public class JobTests : GameTest
         Press(KeyCode.Space);
         Point(fire);
         Press(KeyCode.Mouse0);
+        Assert.Equal(4f, fire.GetComponent<Light2D>().pointLightOuterRadius);
         Assert.Equal(4f, fire.GetComponent<BonFire>().activeRadius);
         Host.Run(1f);
         Assert.False(glow.activeSelf);
