@@ -183,7 +183,6 @@ public static class Program
         Object obj => obj.name,
         string text => $"\"{text}\"",
         float number => number.ToString("0.##", CultureInfo.InvariantCulture),
-        double number => number.ToString("0.##", CultureInfo.InvariantCulture),
         IDictionary dictionary => "{" + string.Join(", ", dictionary.Keys.Cast<object>().Select(k => $"{k}: {Format(dictionary[k])}")) + "}",
         IEnumerable items => "[" + string.Join(", ", items.Cast<object>().Take(9).Select((item, i) => i < 8 ? Format(item) : "...")) + "]",
         _ => Convert.ToString(value, CultureInfo.InvariantCulture)

@@ -57,13 +57,6 @@ public abstract class GameTest : IDisposable
 
     protected static T Spawn<T>(string prefab, Vector2 at) where T : Component => Spawn(prefab, at).GetComponent<T>();
 
-    protected static void Press(params KeyCode[] keys)
-    {
-        Array.ForEach(keys, Host.Hold);
-        Host.RunFrame();
-        Array.ForEach(keys, Host.Release);
-    }
-
     protected static void Point(Object obj)
     {
         Host.Pointer = At(obj);

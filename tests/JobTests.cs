@@ -170,14 +170,14 @@ public class JobTests : GameTest
     {
         Load(Constants.Game);
         GameObject axe = Find("Axe");
-        Press(KeyCode.Space);
+        Host.Press(KeyCode.Space);
         Host.RunFrame();
         Assert.Equal("Axe", Get<TextMeshProUGUI>("ItemLabel").text);
         Assert.Contains("sound: pick up", Log.ToString());
         Assert.Equal(At(Find("Hand")), At(axe));
 
         Place(Player, new Vector2(-1f, 1f));
-        Press(KeyCode.Space);
+        Host.Press(KeyCode.Space);
         Host.RunFrame();
         Assert.Null(axe.transform.parent);
         Near(-0.4f, At(axe).x);
@@ -195,7 +195,7 @@ public class JobTests : GameTest
         Assert.Empty(All("Indicator(Clone)"));
 
         Place(Player, Vector2.zero);
-        Press(KeyCode.Space);
+        Host.Press(KeyCode.Space);
         Place(Player, Base);
         Host.RunFrame();
         Assert.Equal(At(tree), At(Find("Indicator(Clone)")));
@@ -215,7 +215,7 @@ public class JobTests : GameTest
         Load(Constants.Game);
         Place(Player, At(Find("PickAxe")));
         Host.RunFrame();
-        Press(KeyCode.Space);
+        Host.Press(KeyCode.Space);
         Place(Player, Base);
         Rock rock = Spawn<Rock>("Rock", Base + new Vector2(1.5f, 0.5f));
         Point(rock);
@@ -228,11 +228,11 @@ public class JobTests : GameTest
         Assert.Contains(All("Stone(Clone)"), s => At(s).x == Base.x + 1.5f);
         Assert.Contains("sound: rock breaks", Log.ToString());
 
-        Press(KeyCode.Space);
+        Host.Press(KeyCode.Space);
         GameObject bush = Spawn("Bush", Base + new Vector2(-1.5f, 1.5f));
         Point(bush);
         Host.Run(1f);
-        Press(KeyCode.Mouse0);
+        Host.Press(KeyCode.Mouse0);
         Host.RunFrame();
         Assert.False(bush);
         Assert.Contains(All("Food(Clone)"), f => At(f).x == Base.x - 1.5f);
@@ -246,10 +246,10 @@ public class JobTests : GameTest
         GameObject wood = Spawn("Wood", Base + new Vector2(1f, 0f));
         GameObject coal = Spawn("Coal", Base + new Vector2(-0.5f, 1.5f));
         Host.Run(1.6f);
-        Press(KeyCode.Space);
+        Host.Press(KeyCode.Space);
         Assert.Equal("Wood", Get<PlayerPickup>("Player").PickedItem.Name);
         Point(coal);
-        Press(KeyCode.Mouse0);
+        Host.Press(KeyCode.Mouse0);
         Host.RunFrame();
         Assert.False(wood);
         Assert.False(coal);
@@ -275,9 +275,9 @@ public class JobTests : GameTest
 
         Spawn("Wood", Base + new Vector2(-1f, 0f));
         Host.Run(1.6f);
-        Press(KeyCode.Space);
+        Host.Press(KeyCode.Space);
         Point(fire);
-        Press(KeyCode.Mouse0);
+        Host.Press(KeyCode.Mouse0);
         Assert.Equal(4f, fire.GetComponent<Light2D>().pointLightOuterRadius);
         Assert.Equal(4f, fire.GetComponent<BonFire>().activeRadius);
         Host.Run(1f);
@@ -305,18 +305,18 @@ public class JobTests : GameTest
     public void Job13_EscapeAndTheButtonsPauseResumeRestartAndLeave()
     {
         Load(Constants.Game);
-        Press(KeyCode.Escape);
+        Host.Press(KeyCode.Escape);
         Host.RunFrame();
         Assert.Equal(0f, Time.timeScale);
         Assert.Contains("image PauseCanvas", Screen());
         Assert.True(Get<AudioSource>("Map").mute);
-        Press(KeyCode.Escape);
+        Host.Press(KeyCode.Escape);
         Assert.Equal(1f, Time.timeScale);
         Assert.DoesNotContain("image PauseCanvas", Screen());
 
-        Press(KeyCode.C);
+        Host.Press(KeyCode.C);
         Assert.Contains("image CraftCanvas", Screen());
-        Press(KeyCode.C);
+        Host.Press(KeyCode.C);
         Assert.DoesNotContain("image CraftCanvas", Screen());
 
         GameObject map = Find("Map");
@@ -345,8 +345,8 @@ public class JobTests : GameTest
         Assert.Equal("500 m", Get<TextMeshProUGUI>("Distance").text);
         Assert.Equal("1 m 1 s", Get<TextMeshProUGUI>("Time").text);
         Assert.Equal(0f, Time.timeScale);
-        Press(KeyCode.C);
-        Press(KeyCode.Escape);
+        Host.Press(KeyCode.C);
+        Host.Press(KeyCode.Escape);
         Assert.DoesNotContain("image CraftCanvas", Screen());
         Assert.DoesNotContain("image PauseCanvas", Screen());
         Assert.Contains("image EndCanvas", Screen());
@@ -364,10 +364,10 @@ public class JobTests : GameTest
         Place(Player, Base);
         GameObject stone = Spawn("Stone", Base + new Vector2(1f, 0f));
         Host.Run(1f);
-        Press(KeyCode.Space);
+        Host.Press(KeyCode.Space);
         Assert.Null(stone.transform.parent);
         Host.Run(0.6f);
-        Press(KeyCode.Space);
+        Host.Press(KeyCode.Space);
         Assert.NotNull(stone.transform.parent);
         Assert.Single(Enumerable.Range(0, 10).Select(_ => Bob(stone)).Distinct());
 

@@ -159,12 +159,12 @@ public class RuleTests : GameTest
     public void CraftTakesTheFrameBeforeEscapeAndPausingClosesCraft()
     {
         Load(Constants.Game);
-        Press(KeyCode.C, KeyCode.Escape);
+        Host.Press(KeyCode.C, KeyCode.Escape);
         Assert.Contains("image CraftCanvas", Screen());
         Assert.Equal(1f, Time.timeScale);
-        Press(KeyCode.Escape);
+        Host.Press(KeyCode.Escape);
         Assert.DoesNotContain("image CraftCanvas", Screen());
-        Press(KeyCode.C);
+        Host.Press(KeyCode.C);
         Assert.DoesNotContain("image CraftCanvas", Screen());
         Assert.Equal(0f, Time.timeScale);
     }

@@ -18,7 +18,6 @@ namespace StandIn
         private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         private static readonly List<GameObject> _objects = new List<GameObject>();
-        private static readonly List<MonoBehaviour> _scripts = new List<MonoBehaviour>();
         private static readonly List<MonoBehaviour> _fixedUpdaters = new List<MonoBehaviour>();
         private static readonly List<MonoBehaviour> _updaters = new List<MonoBehaviour>();
         private static readonly List<GameObject> _visibilityWatched = new List<GameObject>();
@@ -90,11 +89,14 @@ namespace StandIn
             }
         }
 
-        public static void Press(KeyCode key)
+        /// <summary>
+        /// The keys down together for one frame.
+        /// </summary>
+        public static void Press(params KeyCode[] keys)
         {
-            Hold(key);
+            Array.ForEach(keys, Hold);
             RunFrame();
-            Release(key);
+            Array.ForEach(keys, Release);
         }
 
         public static void Hold(KeyCode key) => Input.Hold(key);
@@ -172,7 +174,6 @@ namespace StandIn
             {
                 case MonoBehaviour script:
                     Type type = script.GetType();
-                    _scripts.Add(script);
                     _unstarted.Add(script);
                     if (Message(type, "FixedUpdate") != null)
                     {
@@ -309,7 +310,6 @@ namespace StandIn
             }
 
             List<GameObject> tree = new List<GameObject>();
-            root.active = false;
             UpdateActive(root.transform, tree);
             _deferred--;
             foreach (GameObject go in tree)
@@ -451,10 +451,8 @@ namespace StandIn
 
             _anyDestroyed = false;
             _objects.RemoveAll(go => go.destroyed);
-            _scripts.RemoveAll(s => !s.Alive);
             _fixedUpdaters.RemoveAll(s => !s.Alive);
             _updaters.RemoveAll(s => !s.Alive);
-            _unstarted.RemoveAll(s => !s.Alive);
             _visibilityWatched.RemoveAll(go => go.destroyed);
             colliders.RemoveAll(c => !c.Alive);
             bodies.RemoveAll(b => !b.Alive);

@@ -60,11 +60,11 @@ namespace UnityEngine
         /// </summary>
         internal static void Simulate()
         {
-            List<Rigidbody2D> bodies = Host.bodies.Where(b => b.Alive && b.gameObject.activeInHierarchy).ToList();
-            foreach (Rigidbody2D body in bodies)
+            var bodies = Host.bodies.Where(b => b.Alive && b.gameObject.activeInHierarchy)
+                .Select(b => (body: b, own: Own(b.transform, new List<Collider2D>()))).ToList();
+            foreach ((Rigidbody2D body, List<Collider2D> own) in bodies)
             {
                 Vector2 move = body.velocity * (Host.Step * Time.timeScale);
-                List<Collider2D> own = Own(body.transform, new List<Collider2D>());
                 foreach (Vector2 axis in new[] { new Vector2(move.x, 0f), new Vector2(0f, move.y) })
                 {
                     if (axis != Vector2.zero && !Blocked(own, axis))
@@ -75,22 +75,14 @@ namespace UnityEngine
             }
 
             HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
-            foreach (Rigidbody2D body in bodies)
+            foreach (Collider2D a in bodies.SelectMany(b => b.own).Where(c => c.InWorld))
             {
-                foreach (Collider2D a in Own(body.transform, new List<Collider2D>()))
+                foreach (Collider2D b in Host.colliders)
                 {
-                    if (!a.InWorld)
+                    if (b.go != a.go && (a.isTrigger || b.isTrigger) && b.InWorld &&
+                        Overlap(a.transform.position, a.Radius, b.transform.position, b.Radius))
                     {
-                        continue;
-                    }
-
-                    foreach (Collider2D b in Host.colliders)
-                    {
-                        if (b.go != a.go && (a.isTrigger || b.isTrigger) && b.InWorld &&
-                            Overlap(a.transform.position, a.Radius, b.transform.position, b.Radius))
-                        {
-                            touching.Add(a.order < b.order ? (a, b) : (b, a));
-                        }
+                        touching.Add(a.order < b.order ? (a, b) : (b, a));
                     }
                 }
             }
