@@ -251,9 +251,9 @@ public class Chunk : MonoBehaviour
     }
     
     /// <summary>
-    /// For each unmarked tile, rolls once for every MapManager step since the last call. Inside
-    /// distance n the chance is 0.1 × dist / n, which is highest near the front; within n + 15 it
-    /// is 1%.
+    /// For each unmarked tile, rolls once for every MapManager step since the last call, until the
+    /// tile is marked. Inside distance n the chance is 0.1 × dist / n, which is highest near the
+    /// front; within n + 15 it is 1%.
     /// </summary>
     private void Chtone()
     {
@@ -263,7 +263,7 @@ public class Chunk : MonoBehaviour
             if (!spawnedChtone[i])
             {
                 float dist = (spawnedObjects[i].transform.position - pos).magnitude;
-                for (int n = chtoneCounter; n < MapManager.inst.chtoneCounter; n++)
+                for (int n = chtoneCounter; n < MapManager.inst.chtoneCounter && !spawnedChtone[i]; n++)
                 {
                     float a = (float)n;
                     if (dist < a && Chance(0.1f / (a / dist)))

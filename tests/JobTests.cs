@@ -78,10 +78,13 @@ public class JobTests : GameTest
         Host.Run(11f);
         Chunk chunk = east.chunkHolder.GetComponent<Chunk>();
         Assert.Equal(0, Field<int>(chunk, "chtoneCounter"));
+        MapManager.inst.chtoneCounter += 2000;
         Place(Player, new Vector2(5f, 0f));
         Host.RunFrame();
         Assert.True(east.chunkHolder.activeSelf);
         Assert.Equal(MapManager.inst.chtoneCounter, Field<int>(chunk, "chtoneCounter"));
+        // However many steps it catches up on, a tile gets one Chtone at most.
+        Assert.All(All("Chtone(Clone)").GroupBy(c => c.transform.parent), tile => Assert.Single(tile));
     }
 
     [Fact]
@@ -254,6 +257,15 @@ public class JobTests : GameTest
         Assert.False(wood);
         Assert.False(coal);
         Assert.Equal(Base.x - 0.5f, At(Find("Bonfire(Clone)")).x);
+
+        // Food with only a bonfire out of reach targeted is eaten, not cooked.
+        GameObject food = Spawn("Food", Base + new Vector2(1f, 0f));
+        Host.Run(1.6f);
+        Host.Press(KeyCode.Space);
+        Point(Spawn("Bonfire", Base + new Vector2(5f, 0f)));
+        Host.Press(KeyCode.Mouse0);
+        Host.RunFrame();
+        Assert.False(food);
     }
 
     [Fact]

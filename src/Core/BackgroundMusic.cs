@@ -16,9 +16,9 @@ namespace Core
 
         private void Awake()
         {
-            // Keeps the first instance found; a copy loaded with a later scene destroys itself and
-            // returns before Inst is set.
-            if (FindObjectOfType<BackgroundMusic>() != this)
+            // Keeps the first instance; a copy loaded with a later scene finds Inst set, destroys
+            // itself and returns.
+            if (Inst)
             {
                 Destroy(gameObject);
                 return;

@@ -81,14 +81,14 @@ namespace Player
         }
 
         /// <summary>
-        /// Passes the hovered object, which can be null. Food treats null as "eat it".
+        /// Passes null, as nothing is in reach. Food treats null as "eat it".
         /// </summary>
         private void UseIfFood()
         {
             if (_pickup.PickedItem &&
                 _pickup.PickedItem.ItemType == ObjectType.Food)
             {
-                if (_pickup.PickedItem.Use(_interactableObserver.InteractableItem))
+                if (_pickup.PickedItem.Use(null))
                     _useAnimation.Play();
                     
                 _interactCd = interactCd;

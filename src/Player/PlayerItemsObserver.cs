@@ -26,6 +26,11 @@ namespace Player
             Events.OnItemDestroy.AddListener(CheckItems);
         }
 
+        private void OnDisable()
+        {
+            Events.OnItemDestroy.RemoveListener(CheckItems);
+        }
+
         private void CheckItems(Usable item)
         {
             if (_nearItems.Contains(item))
