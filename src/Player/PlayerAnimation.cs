@@ -9,19 +9,19 @@ namespace Player
     {
         private readonly string _isWalking = "IsWalking";
         
-        private Animator _aniamtor;
+        private Animator _animator;
         private Rigidbody2D _rb;
 
         private void Awake()
         {
-            _aniamtor = GetComponent<Animator>();
+            _animator = GetComponent<Animator>();
             _rb = GetComponent<Rigidbody2D>();
         }
 
         private void Update()
         {
             // Any nonzero velocity counts as walking, including a push from a collision.
-            _aniamtor.SetBool(_isWalking, _rb.velocity.sqrMagnitude != 0);
+            _animator.SetBool(_isWalking, _rb.velocity.sqrMagnitude != 0);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Player
         /// <summary>
         /// Needs InteractableItem to be set first; callers check it for null before calling.
         /// </summary>
-        public bool InteractaleItemIsFar()
+        public bool InteractableItemIsFar()
         {
             return ((InteractableItem.transform.position - transform.position).sqrMagnitude > _sqrInteractDist);
         }

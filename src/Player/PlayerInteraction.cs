@@ -51,7 +51,7 @@ namespace Player
             // With nothing hovered or nothing in reach, the only possible action is eating held
             // food.
             if (!_interactableObserver.InteractableItem || 
-                _interactableObserver.InteractaleItemIsFar())
+                _interactableObserver.InteractableItemIsFar())
             {
                 UseIfFood();
                 return;

@@ -35,7 +35,7 @@ namespace Player
             }
 
             if (_observer.InteractableItem &&
-                _observer.InteractaleItemIsFar())
+                _observer.InteractableItemIsFar())
             {
                 HideIndicator();
                 return;
