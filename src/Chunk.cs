@@ -109,13 +109,13 @@ public class Chunk : MonoBehaviour
             {
                 for (int q = 1; q < chunkSize - 1; q++)
                 {
-                    int a = matrix[i - 1, q] + matrix[i + 1, q] + matrix[i, q - 1] + matrix[i, q + 1];
-                    if (a == 1)
+                    int neighbours = matrix[i - 1, q] + matrix[i + 1, q] + matrix[i, q - 1] + matrix[i, q + 1];
+                    if (neighbours == 1)
                     {
                         matrix[i, q] = 0;
                     }
 
-                    else if (a >= 3 && matrix[i, q] == 0)
+                    else if (neighbours >= 3 && matrix[i, q] == 0)
                     {
                         matrix[i, q] = 1;
                     }

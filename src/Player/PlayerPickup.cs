@@ -84,16 +84,16 @@ namespace Player
 
             // Mirrors the item to match the player's facing before it is parented. For example,
             // facing left gives x * -1.
-            int localScale;
+            int facing;
             
             if (transform.localScale.x > 0f)
-                localScale = 1;
+                facing = 1;
             else
-                localScale = -1;
+                facing = -1;
 
             itemScale = PickedItem.transform.localScale;
             
-            PickedItem.transform.localScale = new Vector2(itemScale.x * localScale, itemScale.y);
+            PickedItem.transform.localScale = new Vector2(itemScale.x * facing, itemScale.y);
             
             
             // The collider is turned off so the held item stops setting off trigger enter and exit

@@ -69,8 +69,8 @@ namespace Objects.Big
             // Chtones in range are enabled again before the fire is destroyed.
             if (_hp == 0)
             {
-                Collider2D[] neolights = Physics2D.OverlapCircleAll(transform.position, activeRadius);
-                foreach (Collider2D circle in neolights)
+                Collider2D[] lastColliders = Physics2D.OverlapCircleAll(transform.position, activeRadius);
+                foreach (Collider2D circle in lastColliders)
                 {
                     if (circle.tag == "Chtone")
                     {
