@@ -265,13 +265,12 @@ public class Chunk : MonoBehaviour
                 float dist = (spawnedObjects[i].transform.position - pos).magnitude;
                 for (int n = chtoneCounter; n < MapManager.inst.chtoneCounter && !spawnedChtone[i]; n++)
                 {
-                    float a = (float)n;
-                    if (dist < a && Chance(0.1f / (a / dist)))
+                    if (dist < n && Chance(0.1f / (n / dist)))
                     {
                         Instantiate(prefabs[2], spawnedObjects[i].transform);
                         spawnedChtone[i] = true;
                     }
-                    else if (dist < a + 15 && Chance(0.01f))
+                    else if (dist < n + 15 && Chance(0.01f))
                     {
                         Instantiate(prefabs[2], spawnedObjects[i].transform);
                         spawnedChtone[i] = true;
