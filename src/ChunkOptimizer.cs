@@ -10,11 +10,11 @@ public class ChunkOptimizer : MonoBehaviour
     /// </summary>
     void OnBecameInvisible()
     {
-        chunkHolder.gameObject.SetActive(false);
+        chunkHolder.SetActive(false);
     }
 
     void OnBecameVisible()
     {
-        chunkHolder.gameObject.SetActive(true);
+        chunkHolder.SetActive(true);
     }
 }

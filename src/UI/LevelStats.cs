@@ -35,7 +35,7 @@ namespace UI
             Time.timeScale = 1;
 
             _player = FindObjectOfType<PlayerMovement>().transform;
-            _startPos = _player.transform.position;
+            _startPos = _player.position;
         }
 
         private void ShowEndCanvas()
@@ -64,7 +64,7 @@ namespace UI
             }
 
             // This measures displacement, not path length, so walking back and forth adds nothing.
-            var dist = ((Vector2) _player.transform.position - _startPos).magnitude;
+            var dist = ((Vector2) _player.position - _startPos).magnitude;
 
             if (dist > _maxDist)
             {
