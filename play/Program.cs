@@ -19,7 +19,7 @@ public static class Program
     public static void Main(string[] args)
     {
         Scenes.Register();
-        Host.LoadScene(args.Length > 0 ? args[0] : "Menu");
+        Host.LoadScene(args.Length > 0 ? args[0] : Core.Constants.Menu);
         Host.RunFrame();
         string line;
         while ((line = Console.ReadLine()) != null)
