@@ -29,28 +29,11 @@ namespace UnityEngine
 
     public class SpriteRenderer : Component
     {
-        [SerializeField] private Sprite _sprite;
-        [SerializeField] private bool _flipX;
-        [SerializeField] private Vector2 _size = new Vector2(1f, 1f);
         internal bool visible;
 
-        public Sprite sprite
-        {
-            get => _sprite;
-            set => _sprite = value;
-        }
-
-        public bool flipX
-        {
-            get => _flipX;
-            set => _flipX = value;
-        }
-
-        public Vector2 size
-        {
-            get => _size;
-            set => _size = value;
-        }
+        [field: SerializeField] public Sprite sprite { get; set; }
+        [field: SerializeField] public bool flipX { get; set; }
+        [field: SerializeField] public Vector2 size { get; set; } = new Vector2(1f, 1f);
     }
 
     public class Animation : Behaviour
@@ -88,17 +71,11 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        [SerializeField] private bool _mute;
-
-        public bool mute
-        {
-            get => _mute;
-            set => _mute = value;
-        }
+        [field: SerializeField] public bool mute { get; set; }
 
         public void PlayOneShot(AudioClip clip)
         {
-            if (!_mute)
+            if (!mute)
             {
                 Console.WriteLine("sound: " + clip?.name);
             }
@@ -107,12 +84,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        [SerializeField] private float _orthographicSize = 5f;
-
-        public float orthographicSize
-        {
-            get => _orthographicSize;
-            set => _orthographicSize = value;
-        }
+        [field: SerializeField] public float orthographicSize { get; set; } = 5f;
     }
 }

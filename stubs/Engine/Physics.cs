@@ -8,13 +8,7 @@ namespace UnityEngine
 {
     public abstract class Collider2D : Behaviour
     {
-        [SerializeField] private bool _isTrigger;
-
-        public bool isTrigger
-        {
-            get => _isTrigger;
-            set => _isTrigger = value;
-        }
+        [field: SerializeField] public bool isTrigger { get; set; }
 
         internal abstract float Radius { get; }
 
@@ -25,15 +19,9 @@ namespace UnityEngine
 
     public class CircleCollider2D : Collider2D
     {
-        [SerializeField] private float _radius = 0.5f;
+        [field: SerializeField] public float radius { get; set; } = 0.5f;
 
-        public float radius
-        {
-            get => _radius;
-            set => _radius = value;
-        }
-
-        internal override float Radius => _radius;
+        internal override float Radius => radius;
     }
 
     public class Rigidbody2D : Component

@@ -40,14 +40,9 @@ namespace UnityEngine.UI
 {
     public class Image : Behaviour
     {
-        [SerializeField] private Sprite _sprite;
         [SerializeField] private float _fillAmount = 1f;
 
-        public Sprite sprite
-        {
-            get => _sprite;
-            set => _sprite = value;
-        }
+        [field: SerializeField] public Sprite sprite { get; set; }
 
         public float fillAmount
         {
@@ -77,20 +72,8 @@ namespace UnityEngine.Rendering.Universal
 {
     public class Light2D : Behaviour
     {
-        [SerializeField] private Color _color = new Color(1f, 1f, 1f);
-        [SerializeField] private float _pointLightOuterRadius = 1f;
-
-        public Color color
-        {
-            get => _color;
-            set => _color = value;
-        }
-
-        public float pointLightOuterRadius
-        {
-            get => _pointLightOuterRadius;
-            set => _pointLightOuterRadius = value;
-        }
+        [field: SerializeField] public Color color { get; set; } = new Color(1f, 1f, 1f);
+        [field: SerializeField] public float pointLightOuterRadius { get; set; } = 1f;
     }
 }
 
@@ -98,24 +81,12 @@ namespace TMPro
 {
     public class TextMeshProUGUI : Behaviour
     {
-        [SerializeField] private string _text = "";
-
-        public string text
-        {
-            get => _text;
-            set => _text = value;
-        }
+        [field: SerializeField] public string text { get; set; } = "";
     }
 
     public class TMP_Dropdown : Behaviour
     {
-        [SerializeField] private int _value;
-
-        public int value
-        {
-            get => _value;
-            set => _value = value;
-        }
+        [field: SerializeField] public int value { get; set; }
     }
 
     /// <summary>
