@@ -406,8 +406,7 @@ namespace StandIn
 
         private static void DestroyNow(GameObject go)
         {
-            List<GameObject> tree = new List<GameObject>();
-            Collect(go.transform, tree);
+            List<GameObject> tree = Collect(go.transform, new List<GameObject>());
             List<MonoBehaviour> scripts = tree.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
             foreach (MonoBehaviour script in scripts.Where(s => s.enableSent))
             {
@@ -430,13 +429,18 @@ namespace StandIn
             _anyDestroyed = true;
         }
 
-        private static void Collect(Transform t, List<GameObject> tree)
+        /// <summary>
+        /// The object and everything below it.
+        /// </summary>
+        internal static List<GameObject> Collect(Transform t, List<GameObject> tree)
         {
             tree.Add(t.go);
             foreach (Transform child in t.children)
             {
                 Collect(child, tree);
             }
+
+            return tree;
         }
 
         /// <summary>

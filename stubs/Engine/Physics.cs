@@ -49,7 +49,8 @@ namespace UnityEngine
         internal static void Simulate()
         {
             var bodies = Host.bodies.Where(b => b.Alive && b.gameObject.activeInHierarchy)
-                .Select(b => (body: b, own: Own(b.transform, new List<Collider2D>()))).ToList();
+                .Select(b => (body: b, own: Host.Collect(b.transform, new List<GameObject>())
+                    .SelectMany(g => g.components.OfType<Collider2D>()).ToList())).ToList();
             foreach ((Rigidbody2D body, List<Collider2D> own) in bodies)
             {
                 Vector2 move = body.velocity * (Host.Step * Time.timeScale);
@@ -91,17 +92,6 @@ namespace UnityEngine
             }
 
             _touching = touching;
-        }
-
-        private static List<Collider2D> Own(Transform t, List<Collider2D> found)
-        {
-            found.AddRange(t.gameObject.components.OfType<Collider2D>());
-            foreach (Transform child in t.children)
-            {
-                Own(child, found);
-            }
-
-            return found;
         }
 
         private static bool Blocked(List<Collider2D> own, Vector2 move)
